@@ -54,9 +54,7 @@ public class Boss: MonoBehaviour
         if (collision.gameObject.tag == "bullet")
         {
             hp--;
-            // Destroys whichever object tagged bullet is found first, which may not be the one
-            // that hit.
-            Destroy(GameObject.FindWithTag("bullet"));
+            Destroy(collision.gameObject);
         }
     }
 }

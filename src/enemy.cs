@@ -43,8 +43,7 @@ public class Enemy : MonoBehaviour
             Destroy(gameObject);
             // enemycount counts defeated enemies, not spawned ones.
             spawnerreference.enemycount +=1;
-            // Removes the first bullet found by tag, not necessarily the colliding bullet.
-            Destroy(GameObject.FindWithTag("bullet"));
+            Destroy(collision.gameObject);
         }
 
         // Checked on every collision after six kills, so the door is destroyed by the next

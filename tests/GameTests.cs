@@ -141,6 +141,17 @@ public class GameTests
     }
 
     [Fact]
+    public void AnEnemyDestroysTheBulletThatHitIt()
+    {
+        Game.Play("600");
+        Game.Play("q");
+        Game.Play("e 45");
+        Assert.Equal(1, Find("Enemy Spawner").GetComponent<EnemySpawner>().enemycount);
+        Assert.Null(Find("BulletR(Clone)"));
+        Assert.NotNull(Find("BulletL(Clone)"));
+    }
+
+    [Fact]
     public void BossTurnsAtDoorOneAndFallsToTheTenthHitWithItsDoor()
     {
         UnityEngine.Object.Destroy(Find("Enemy Spawner"));
