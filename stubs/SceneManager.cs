@@ -1,6 +1,4 @@
 // Part of the stand-in for the Unity engine (see UnityEngine.cs): scene loading.
-using UnityEngine;
-
 namespace UnityEngine.SceneManagement;
 
 public enum LoadSceneMode
