@@ -22,13 +22,13 @@ public class Boss: MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // This runs every frame once hp reaches zero, so each frame destroys one more object
-        // tagged Enemy.
+        // Once hp reaches zero the boss is destroyed with its door and one object tagged Enemy.
         if(hp <= 0)
         {
             // FindWithTag returns only one tagged object, so this removes a single enemy per call.
             Destroy(GameObject.FindWithTag("Enemy"));
             Destroy(doorToDestroy);
+            Destroy(gameObject);
         }
 
         if (isMovingRight)

@@ -47,7 +47,7 @@ public class Player : MonoBehaviour
         }
 
         // check if player can jump again
-        if (Physics2D.Linecast(self.position, self.position + Vector2.down * 1.8f, mask))
+        if (self.velocity.y <= 0 && Physics2D.Linecast(self.position, self.position + Vector2.down * 1.8f, mask))
         {
             // on the ground
             canJump = true;
